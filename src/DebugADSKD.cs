@@ -1,0 +1,51 @@
+using UnityEngine;
+using System.Collections;
+
+public class DebugADSKD : MonoBehaviour {
+    
+    public static DebugADSKD inst;
+
+    void Start () {
+        // This is the global handle, and the object survives scene loads.
+        inst = this;
+        DontDestroyOnLoad(gameObject);
+    }
+
+    public void ListenForShow () {
+        StartCoroutine(Listen());
+    }
+    private int videoDismiss {
+        get {
+            // Each read creates a new Java class handle, so the value is fetched fresh and never
+            // cached.
+            AndroidJavaClass jniClass = new AndroidJavaClass("zombie.smash.evil.SDKProxy");
+            int res = jniClass.GetStatic<int>("videoShowOk");
+            return res;
+        }
+        set {}
+    }
+    private int videoShowed {
+        get {
+            AndroidJavaClass jniClass = new AndroidJavaClass("zombie.smash.evil.SDKProxy");
+            int res = jniClass.GetStatic<int>("videoShowed");
+            return res;
+        }
+    }
+    
+    /// <summary>
+    /// Checks the Java static field once a second and finishes only after it reads nonzero. There
+    /// is no timeout.
+    /// </summary>
+    IEnumerator Listen () {
+
+        while(videoDismiss == 0) {
+            yield return new WaitForSeconds(1.0f);
+        }
+
+        if(videoShowed > 0){
+        }
+
+        videoDismiss = 0;
+    }
+
+}
