@@ -54,4 +54,41 @@ public abstract class Play : IDisposable
         Assert.True(d != null, "nothing drawn as " + textOrTexture);
         Host.Tap(d.Rect.x + d.Rect.width / 2, d.Rect.y + d.Rect.height / 2);
     }
+
+    /// <summary>The centre of a board square, named as in notation ("c3"), from the board's sprite.</summary>
+    protected static Vector3 Square(string name)
+    {
+        Rect board = Host.Sprites().First(s => s.Key.StartsWith("bg_doska")).Value;
+        float cell = board.width / 8;
+        return new Vector3(board.x + cell * (name[0] - 'a' + 0.5f), board.y + cell * ('8' - name[1] + 0.5f), 0);
+    }
+    protected static void Move(string from, string to)
+    {
+        Vector3 a = Square(from), b = Square(to);
+        Host.Drag(a.x, a.y, b.x, b.y);
+    }
+
+    /// <summary>The 32 dark squares from the top row down, as the engine gets them.</summary>
+    protected static string Squares()
+    {
+        string squares = "";
+        for (int y = 0; y < 8; y++)
+            for (int x = 1 - y % 2; x < 8; x += 2)
+                squares += GameGUI.Position.GetC(x, y);
+        return squares;
+    }
+
+    /// <summary>Opens the game from the menu, as a loaded save does, with the given squares and side to move.</summary>
+    protected static void Setup(int players, string squares, int color = 1)
+    {
+        Tap(players == 1 ? "One Player" : "Two Player");
+        if (players == 1)
+            Tap("New Game");
+        var position = new GamePosition { color = color, pl_color = 1, name1 = "white", name2 = "black" };
+        for (int i = 0; i < 32; i++)
+            position.Set(2 * (i % 4) + 1 - i / 4 % 2, i / 4, squares[i]);
+        MenuGUI.StartPosition = position;
+        Application.LoadLevel("game");
+        Host.Wait(2);
+    }
 }

@@ -97,7 +97,7 @@ public static class Program
     static void PrintScreen()
     {
         foreach (Drawn d in Host.Screen)
-            Console.WriteLine(string.Format("{0,-9} {1,-18}{2} {3}", d.Kind, Place(d.Rect), d.Text == null ? "" : "\"" + d.Text.Replace("\n", "\\n") + "\"", d.Texture).TrimEnd());
+            Console.WriteLine(string.Format("{0,-9} {1,-18}{2}{3}", d.Kind, Place(d.Rect), d.Text == null ? "" : "\"" + d.Text.Replace("\n", "\\n") + "\" ", d.Texture).TrimEnd());
         foreach (var sprite in Host.Sprites())
             Console.WriteLine("{0,-9} {1,-18}{2}", "sprite", Place(sprite.Value), sprite.Key);
     }

@@ -43,6 +43,9 @@ namespace UnityEngine
         static readonly Queue<char> typing = new Queue<char>();
         static List<MonoBehaviour> sleeping;
         static List<Drawn> drawing = new List<Drawn>();
+        public static IReadOnlyList<GameObject> Objects { get { return objects; } }
+        /// <summary>How many coroutines are running.</summary>
+        public static int Routines { get { return routines.Count; } }
         static float time;
         static bool tapped, tapTaken, held;
         static Vector3? press, release;
@@ -114,15 +117,24 @@ namespace UnityEngine
         /// <summary>Press, move over several frames, release.</summary>
         public static void Drag(float x1, float y1, float x2, float y2)
         {
-            press = new Vector3(x1, y1, 0);
-            Frame();
+            Press(x1, y1);
             const int steps = 8;
             for (int i = 1; i < steps && !Quitted; i++)
             {
                 mouse = ToMouse(new Vector3(x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps, 0));
                 Frame();
             }
-            release = new Vector3(x2, y2, 0);
+            Release(x2, y2);
+        }
+        /// <summary>Presses and holds in one frame.</summary>
+        public static void Press(float x, float y)
+        {
+            press = new Vector3(x, y, 0);
+            Frame();
+        }
+        public static void Release(float x, float y)
+        {
+            release = new Vector3(x, y, 0);
             Wait(2);
         }
         public static void Key(string name)
