@@ -868,8 +868,8 @@ public class GameGUI : MonoBehaviour
 		if (move.Silent > 150)
 		{
 			GUI.DrawTexture(new Rect(0, 0, Camera.main.pixelWidth, Camera.main.pixelHeight), Resources.Load<Texture>("bg_plashka 1"));
-			GUI.Label(new Rect(0, Camera.main.pixelHeight / 4, Camera.main.pixelWidth, Camera.main.pixelHeight / 6), "DRAW", MainGui.GUI_LABEL);
-			if (GUI.Button(new Rect(Camera.main.pixelWidth / 6, 3 * Camera.main.pixelHeight / 4, 2 * Camera.main.pixelWidth / 3, Camera.main.pixelHeight / 6), "New Game", MainGui.GUI_BUTTON))
+			GUI.Label(new Rect(0, Camera.main.pixelHeight / 4, Camera.main.pixelWidth, Camera.main.pixelHeight / 6), Locale.DRAW, MainGui.GUI_LABEL);
+			if (GUI.Button(new Rect(Camera.main.pixelWidth / 6, 3 * Camera.main.pixelHeight / 4, 2 * Camera.main.pixelWidth / 3, Camera.main.pixelHeight / 6), Locale.NewGame, MainGui.GUI_BUTTON))
 			{
 				Application.LoadLevel("menu");
 			}

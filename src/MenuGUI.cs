@@ -525,9 +525,9 @@ public class MenuGUI : MonoBehaviour
 
 			Load();
 			
-			// Scrollbar range is at least 1 so that it stays valid when every save fits on one
-			// page.
-			LSCroll = GUI.VerticalScrollbar(new Rect(0.94f*camera.pixelWidth, camera.pixelHeight/5 + camera.pixelHeight/10 - load_button_offset/2, 50f, CountPage*(load_button_height+load_button_offset)), LSCroll, 1f, 0, System.Math.Max(CountNotation-CountPage,1), "VerticalScrollbar");
+			// The thumb's size of 1 comes off the end of the range, so the range is one longer than
+			// the rows that don't fit, and at least 1 when every save fits on one page.
+			LSCroll = GUI.VerticalScrollbar(new Rect(0.94f*camera.pixelWidth, camera.pixelHeight/5 + camera.pixelHeight/10 - load_button_offset/2, 50f, CountPage*(load_button_height+load_button_offset)), LSCroll, 1f, 0, System.Math.Max(CountNotation-CountPage+1,1), "VerticalScrollbar");
 			LScroll =(int)LSCroll;
 
 			for (int elem = LScroll; elem < CountNotation && elem < LScroll + CountPage; elem++) 

@@ -82,4 +82,18 @@ public class MenuTests : Play
         Assert.Single(Host.Log, "AdSDK: interstitial ad");
         Assert.Equal(0, Assets.GameData.start_game_count);
     }
+
+    [Fact]
+    public void SavesThatDontFitScrollDownToTheOldest()
+    {
+        Tap("One Player");
+        MenuGUI.StartPosition = new GamePosition(0);
+        for (int i = 0; i < 8; i++)
+            MenuGUI.SaveAll();
+        Tap("Load Game");
+        Assert.Equal(7, Host.Screen.Count(d => d.Texture == "bg_ocno"));
+        Drawn bar = Find("0");
+        Host.Tap(bar.Rect.x + 1, bar.Rect.y + bar.Rect.height - 1);
+        Assert.True(Shows("1"));
+    }
 }
