@@ -5,7 +5,15 @@ using Xunit;
 
 public class MenuTests : Play
 {
-    static string Config() { return File.ReadAllText(Path.Combine(Host.DataPath, "config.txt")); }
+    /// <summary>Opens the keyboard on a name, deletes it, types the text and closes the keyboard.</summary>
+    static void Retype(string name, string text)
+    {
+        Tap(name);
+        for (int i = 0; i < name.Length; i++)
+            Host.Key("backspace");
+        Host.Type(text);
+        Host.Done();
+    }
 
     [Fact]
     public void SettingsTakeNamesColourAndDifficultyAndKeepThem()
@@ -13,11 +21,7 @@ public class MenuTests : Play
         Tap("One Player");
         Tap("New Game");
         Assert.False(Shows("Player's 2 name"));
-        Tap("player 1");
-        for (int i = 0; i < 8; i++)
-            Host.Key("backspace");
-        Host.Type("Alexander");
-        Host.Done();
+        Retype("player 1", "Alexander");
         Assert.True(Shows("Alexande"));
         Tap("bg_arow_right");
         Assert.True(Shows("bg_chicker_black"));
@@ -27,7 +31,7 @@ public class MenuTests : Play
             Host.Tap(right.Rect.x + 1, right.Rect.y + 1);
         Assert.True(Shows("very easy"));
         Tap("btn_play_normal");
-        Assert.Equal("Alexande\nplayer 2\nb\n0\n", Config());
+        Assert.Equal("Alexande\nplayer 2\nb\n0\n", File.ReadAllText(Path.Combine(Host.DataPath, "config.txt")));
 
         Application.LoadLevel("Menu");
         Host.Wait(1);
@@ -43,11 +47,7 @@ public class MenuTests : Play
     {
         Tap("Two Player");
         Assert.False(Shows("easy"));
-        Tap("player 2");
-        for (int i = 0; i < 8; i++)
-            Host.Key("backspace");
-        Host.Type("  ");
-        Host.Done();
+        Retype("player 2", "  ");
         Assert.True(Shows("player 2"));
         Tap("btn_step_back_normal");
         Assert.True(Shows("Two Player"));

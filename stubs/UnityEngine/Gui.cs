@@ -5,7 +5,7 @@ namespace UnityEngine
     {
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public bool Contains(Vector3 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
+        internal bool Contains(Vector3 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
     }
 
     public struct Color
@@ -36,7 +36,7 @@ namespace UnityEngine
 
     public sealed class GUIStyle
     {
-        public string name = "";
+        internal string name = "";
         public GUIStyleState normal = new GUIStyleState();
         public GUIStyleState active = new GUIStyleState();
         public TextAnchor alignment;
