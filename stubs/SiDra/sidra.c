@@ -237,7 +237,8 @@ static void pick_move(Move *list, int i, int n)
     }
 }
 
-/* Negamax alpha-beta. Positions with a capture pending are searched on past depth 0. */
+/* Negamax alpha-beta. Positions with a capture pending are searched on past depth 0. Moves are
+ * tried in history order, except just above the horizon where sorting costs more than it saves. */
 static int search(int depth, int alpha, int beta, int ply, int s)
 {
     Move *list = moves[ply];
