@@ -27,6 +27,9 @@ namespace UnityEngine
         public static readonly List<string> Errors = new List<string>();
         /// <summary>What the last frame drew, front-most script first.</summary>
         public static List<Drawn> Screen = new List<Drawn>();
+        public static IReadOnlyList<GameObject> Objects { get { return objects; } }
+        /// <summary>How many coroutines are running.</summary>
+        public static int Routines { get { return routines.Count; } }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
@@ -43,9 +46,6 @@ namespace UnityEngine
         static readonly Queue<char> typing = new Queue<char>();
         static List<MonoBehaviour> sleeping;
         static List<Drawn> drawing = new List<Drawn>();
-        public static IReadOnlyList<GameObject> Objects { get { return objects; } }
-        /// <summary>How many coroutines are running.</summary>
-        public static int Routines { get { return routines.Count; } }
         static float time;
         static bool tapped, tapTaken, held;
         static Vector3? press, release;
