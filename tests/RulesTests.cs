@@ -43,6 +43,15 @@ public class RulesTests : Play
     }
 
     [Fact]
+    public void ManSteppingOntoTheFarRowBecomesAKing()
+    {
+        Setup(2, "...b.w..........................");
+        Move("c7", "d8");
+        Assert.Equal(".W.b............................", Squares());
+        Assert.Contains(Host.Sprites(), s => s.Key == "Item_ww_1_0(Clone)");
+    }
+
+    [Fact]
     public void KingSlidesAlongFreeSquaresOnly()
     {
         Setup(2, "...b..........w.............W...");
