@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -213,9 +214,7 @@ namespace UnityEngine
                     Resume(r);
             drawing = new List<Drawn>();
             tapTaken = false;
-            List<MonoBehaviour> gui = Live();
-            gui.Sort((a, b) => a.guiDepth != b.guiDepth ? a.guiDepth.CompareTo(b.guiDepth) : behaviours.IndexOf(a).CompareTo(behaviours.IndexOf(b)));
-            foreach (MonoBehaviour b in gui)
+            foreach (MonoBehaviour b in Live().OrderBy(m => m.guiDepth).ToList())
                 if (b.started && !b.destroyed)
                 {
                     GUI.depth = b.guiDepth;
