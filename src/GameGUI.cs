@@ -460,6 +460,7 @@ public class GameGUI : MonoBehaviour
 			size = 0.6f;
 		}
 		Cursor = 0;
+		move.Silent = 0;
 		Position = MenuGUI.StartPosition;
 		INIT(param1, param2, param3, param4, param5);
 		if (MenuGUI.StartPosition.pl_color == -1)
@@ -860,6 +861,7 @@ public class GameGUI : MonoBehaviour
 		Position.color = SaveGamePosition [Cursor-1].color;
 		Position.pl_color = SaveGamePosition [Cursor-1].pl_color;
 		Cursor = 0;
+		move.Silent = 0;
 		INIT(param1, param2, param3, param4, param5);
 	}
 	void OnGUI()

@@ -161,5 +161,7 @@ public class GameTests : Play
         Assert.True(Shows("DRAW"));
         Tap("New Game");
         Assert.True(Shows("Player's 2 name"));
+        Tap("btn_play_normal");
+        Assert.False(Shows("DRAW"));
     }
 }
