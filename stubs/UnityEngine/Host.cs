@@ -247,10 +247,17 @@ namespace UnityEngine
                 Print("Level '" + name + "' couldn't be loaded");
                 return;
             }
+            Complete(build);
+        }
+
+        /// <summary>Builds a scene or a prefab copy; its behaviours wake once it is complete.</summary>
+        static void Complete(Action build)
+        {
+            List<MonoBehaviour> outer = sleeping;
             sleeping = new List<MonoBehaviour>();
             build();
             List<MonoBehaviour> waking = sleeping;
-            sleeping = null;
+            sleeping = outer;
             foreach (MonoBehaviour b in waking)
                 Send(b, "Awake");
         }
@@ -268,26 +275,23 @@ namespace UnityEngine
         /// <summary>Copies a prefab with its components and their serialized field values.</summary>
         internal static GameObject Clone(GameObject prefab)
         {
-            List<MonoBehaviour> outer = sleeping;
-            sleeping = new List<MonoBehaviour>();
             var go = new GameObject(prefab.name + "(Clone)") { spriteWidth = prefab.spriteWidth, spriteHeight = prefab.spriteHeight };
             go.transform.position = prefab.transform.position;
             go.transform.localScale = prefab.transform.localScale;
-            foreach (Component original in prefab.components)
+            Complete(() =>
             {
-                if (original is Transform)
-                    continue;
-                var copy = (Component)Activator.CreateInstance(original.GetType(), true);
-                for (System.Type t = original.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
-                            f.SetValue(copy, f.GetValue(original));
-                go.Attach(copy);
-            }
-            List<MonoBehaviour> waking = sleeping;
-            sleeping = outer;
-            foreach (MonoBehaviour b in waking)
-                Send(b, "Awake");
+                foreach (Component original in prefab.components)
+                {
+                    if (original is Transform)
+                        continue;
+                    var copy = (Component)Activator.CreateInstance(original.GetType(), true);
+                    for (System.Type t = original.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+                        foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                            if (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+                                f.SetValue(copy, f.GetValue(original));
+                    go.Attach(copy);
+                }
+            });
             return go;
         }
 
