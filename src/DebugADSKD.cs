@@ -16,19 +16,21 @@ public class DebugADSKD : MonoBehaviour {
     }
     private int videoDismiss {
         get {
-            // Each read creates a new Java class handle, so the value is fetched fresh and never
-            // cached.
-            AndroidJavaClass jniClass = new AndroidJavaClass("zombie.smash.evil.SDKProxy");
-            int res = jniClass.GetStatic<int>("videoShowOk");
-            return res;
+            // Each read takes a new Java class handle, so the value is fetched fresh and never
+            // cached; the handle is released after the read.
+            using (AndroidJavaClass jniClass = new AndroidJavaClass("zombie.smash.evil.SDKProxy")) {
+                int res = jniClass.GetStatic<int>("videoShowOk");
+                return res;
+            }
         }
         set {}
     }
     private int videoShowed {
         get {
-            AndroidJavaClass jniClass = new AndroidJavaClass("zombie.smash.evil.SDKProxy");
-            int res = jniClass.GetStatic<int>("videoShowed");
-            return res;
+            using (AndroidJavaClass jniClass = new AndroidJavaClass("zombie.smash.evil.SDKProxy")) {
+                int res = jniClass.GetStatic<int>("videoShowed");
+                return res;
+            }
         }
     }
     

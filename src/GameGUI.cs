@@ -356,6 +356,8 @@ public class GameGUI : MonoBehaviour
 		if (Desk != null)
 			Destroy(Desk);
 		Desk = Instantiate(Resources.Load<GameObject>("bg_doska_"+post_desk)) as GameObject;
+		if (Plashka != null)
+			Destroy(Plashka);
 		Plashka = Instantiate(Resources.Load<GameObject>("bg_plashka_btn")) as GameObject;
 		if (size == 0.6f)
 		{
@@ -379,7 +381,7 @@ public class GameGUI : MonoBehaviour
 			EI_Set_interv (10 + MenuGUI.diff * 1000000);
 			SetPath (Application.persistentDataPath + "//outfile.txt");
 		}
-		GameObject OBJ = new GameObject();
+		GameObject OBJ = null;
 		if (Position == null)
 			return;
 		Item_b = Resources.Load<GameObject>("Item_b_" + c2 + "_" + post_ches2);

@@ -132,7 +132,7 @@ namespace UnityEngine
     }
 
     /// <summary>A Java class's statics, held by the host per class (0 until set).</summary>
-    public sealed class AndroidJavaClass
+    public sealed class AndroidJavaClass : IDisposable
     {
         readonly string className;
         public AndroidJavaClass(string className) { this.className = className; }
@@ -142,6 +142,7 @@ namespace UnityEngine
             Host.javaStatics.TryGetValue(className + "." + fieldName, out value);
             return (T)Convert.ChangeType(value, typeof(T));
         }
+        public void Dispose() { }
     }
 
     /// <summary>Network play has no peer here: every call does nothing.</summary>
