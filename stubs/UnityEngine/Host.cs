@@ -148,13 +148,15 @@ namespace UnityEngine
             keysUp.Add((KeyCode)Enum.Parse(typeof(KeyCode), name, true));
             Wait(2);
         }
-        /// <summary>Types into the open on-screen keyboard, one character a frame.</summary>
+        /// <summary>Types into the open on-screen keyboard, one character a frame; with none open
+        /// the text goes nowhere.</summary>
         public static void Type(string text)
         {
             foreach (char c in text)
                 typing.Enqueue(c);
-            while (typing.Count > 0 && !Quitted)
+            while (typing.Count > 0 && !Quitted && keyboard != null && keyboard.active)
                 Frame();
+            typing.Clear();
             Wait(1);
         }
         /// <summary>Closes the on-screen keyboard.</summary>
