@@ -26,11 +26,10 @@ public class BLACK : MonoBehaviour {
             return;
         }
         Color alph = Color.black;
-        Texture2D a = nullTexture;
         GUI.depth = 10;
         alph.a = 0.4f;
         GUI.color = alph;
         
-        GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), a, ScaleMode.StretchToFill, true);
+        GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), nullTexture, ScaleMode.StretchToFill, true);
     }
 }

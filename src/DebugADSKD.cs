@@ -19,8 +19,7 @@ public class DebugADSKD : MonoBehaviour {
             // Each read takes a new Java class handle, so the value is fetched fresh and never
             // cached; the handle is released after the read.
             using (AndroidJavaClass jniClass = new AndroidJavaClass("zombie.smash.evil.SDKProxy")) {
-                int res = jniClass.GetStatic<int>("videoShowOk");
-                return res;
+                return jniClass.GetStatic<int>("videoShowOk");
             }
         }
         set {}
@@ -28,8 +27,7 @@ public class DebugADSKD : MonoBehaviour {
     private int videoShowed {
         get {
             using (AndroidJavaClass jniClass = new AndroidJavaClass("zombie.smash.evil.SDKProxy")) {
-                int res = jniClass.GetStatic<int>("videoShowed");
-                return res;
+                return jniClass.GetStatic<int>("videoShowed");
             }
         }
     }

@@ -521,10 +521,7 @@ public class GameGUI : MonoBehaviour
 		}
 		if (size == 0.6f)
 		{
-			Transform TR = Camera.main.transform;
-			Vector3 VV = new Vector3(2.11f, -1, -5);
-			Camera.main.transform.position = VV;
-			TR.position = VV;
+			Camera.main.transform.position = new Vector3(2.11f, -1, -5);
 		}
 			
 		//Анимация перемещения шашек
@@ -694,8 +691,7 @@ public class GameGUI : MonoBehaviour
 			return;
 		// The move came from the opponent, so the side to move is set opposite to the color saved
 		// when this side sent its own move.
-		Position.color = BColor;
-		Position.color = -Position.color;
+		Position.color = -BColor;
 		CreateMoveForNotation(a);
 	}
 	[RPC] public void RPCSet_Name(string a)
@@ -731,9 +727,7 @@ public class GameGUI : MonoBehaviour
 			x1 = (a[2] - 'a');
 			y1 = (a[3] - '1');
 			
-			x = 0 + x;
 			y = 7 - y;
-			x1 = 0 + x1;
 			y1 = 7 - y1;
 			
 			Put_Stack(false, x, y, x1, y1, 0, 0);
@@ -746,20 +740,17 @@ public class GameGUI : MonoBehaviour
 			x = (a[0] - 'a');
 			y = (a[1] - '1');
 			
-			x = 0 + x;
 			y = 7 - y;
 			for (int i = 3; i < LENGTH; i += 3)
 			{
 				prx = (a[i] - 'a');
 				pry = (a[i + 1] - '1');
 				
-				prx = 0 + prx;
 				pry = 7 - pry;
 
 				tx = (a[i + 3] - 'a');
 				ty = (a[i + 4] - '1');
 				
-				tx = 0 + tx;
 				ty = 7 - ty;
 
 				dx = (prx - x) / Math.Abs(prx - x); 
@@ -824,16 +815,16 @@ public class GameGUI : MonoBehaviour
 				for (int j = 0; j < 8; j++)
 					if ((j + i) % 2 == 1)
 					{
-						temp += (char)(Position.GetC(j, i)); 
+						temp += Position.GetC(j, i);
 					}
 			}
 			// The color is flipped back so the engine's reply is played for the side that now has
 			// the turn.
 			Position.color = -Position.color;
 			if (Position.color == 1)
-				temp += (char)('b');
+				temp += 'b';
 			else
-				temp += (char)('w');
+				temp += 'w';
 			EI_SetupBoard(temp);
 			
 			EI_Think();
@@ -852,7 +843,7 @@ public class GameGUI : MonoBehaviour
 		if (Stack_Count != 0)
 			return;
 		//Ибо мы нажали обновить
-		Cursor = 0 + 1;
+		Cursor = 1;
 		Position = new GamePosition ();
 		for (int i = 0; i < 32; i++) {
 			Position.Desk [i] = SaveGamePosition [Cursor-1].Desk [i];
@@ -921,7 +912,7 @@ public class GameGUI : MonoBehaviour
 					param2 = (Convert.ToInt32(param2) - 1).ToString();
 				else
 				{
-					param2 = ((2)).ToString();
+					param2 = "2";
 					param3 = ((Convert.ToInt32(param3) + 3) % 4).ToString();
 					if (param3 == param5)
 						param3 = ((Convert.ToInt32(param3) + 3) % 4).ToString();
@@ -933,7 +924,7 @@ public class GameGUI : MonoBehaviour
 					param2 = (Convert.ToInt32(param2) + 1).ToString();
 				else
 				{
-					param2 = ((0)).ToString();
+					param2 = "0";
 					param3 = ((Convert.ToInt32(param3) + 1) % 4).ToString();
 					if (param3 == param5)
 						param3 = ((Convert.ToInt32(param3) + 1) % 4).ToString();
@@ -949,7 +940,7 @@ public class GameGUI : MonoBehaviour
 					param4 = (Convert.ToInt32(param4) - 1).ToString();
 				else
 				{
-					param4 = ((2)).ToString();
+					param4 = "2";
 					param5 = ((Convert.ToInt32(param5) + 3) % 4).ToString();	
 					if (param5 == param3)
 						param5 = ((Convert.ToInt32(param5) + 3) % 4).ToString();	
@@ -961,7 +952,7 @@ public class GameGUI : MonoBehaviour
 					param4 = (Convert.ToInt32(param4) + 1).ToString();
 				else
 				{
-					param4 = ((0)).ToString();
+					param4 = "0";
 					param5 = ((Convert.ToInt32(param5) + 1) % 4).ToString();	
 					if (param5 == param3)
 						param5 = ((Convert.ToInt32(param5) + 1) % 4).ToString();	
@@ -1107,7 +1098,7 @@ public class GameGUI : MonoBehaviour
 			{
 				if (Stack_Count != 0)
 					return;
-				Time_S = (100);
+				Time_S = 100;
 				MenuGUI.SaveAll();
 			}//END SAVE
 		}

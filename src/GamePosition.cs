@@ -91,7 +91,7 @@ public class GamePosition
             Val = 2;
         if (Val == -3)
             return;
-        Set(x, y, (int)Val);
+        Set(x, y, Val);
     }
     public void Set(int x, int y, int Val)
     {

@@ -228,34 +228,34 @@ public class MainGui : MonoBehaviour {
             // leaves it slightly left of centre.
             GUI.DrawTexture(new Rect(Camera.main.pixelWidth / 16, Camera.main.pixelHeight / 2 - 0.44f * Camera.main.pixelWidth, 0.88f * Camera.main.pixelWidth, 0.88f * Camera.main.pixelWidth), (Texture)Resources.Load("bg_plashka 3"));
             GUI.Label(new Rect(0, Camera.main.pixelHeight / 2 - Camera.main.pixelWidth / 3, Camera.main.pixelWidth, Camera.main.pixelWidth / 6), Locale.EXIT, GUI_LABEL);
-            if (GUI.Button(new Rect(base.camera.pixelWidth / 4, Camera.main.pixelHeight / 2.3f, 1f * base.camera.pixelWidth / 2, Camera.main.pixelWidth / 8), Locale.YES, MainGui.GUI_BUTTON_Z))
+            if (GUI.Button(new Rect(camera.pixelWidth / 4, Camera.main.pixelHeight / 2.3f, 1f * camera.pixelWidth / 2, Camera.main.pixelWidth / 8), Locale.YES, MainGui.GUI_BUTTON_Z))
                 Application.Quit();
-            if (GUI.Button(new Rect(base.camera.pixelWidth / 4, Camera.main.pixelHeight / 2.3f + Camera.main.pixelWidth / 6, 1f * base.camera.pixelWidth / 2, Camera.main.pixelWidth / 8), Locale.NO, MainGui.GUI_BUTTON_Z))
+            if (GUI.Button(new Rect(camera.pixelWidth / 4, Camera.main.pixelHeight / 2.3f + Camera.main.pixelWidth / 6, 1f * camera.pixelWidth / 2, Camera.main.pixelWidth / 8), Locale.NO, MainGui.GUI_BUTTON_Z))
                 State = 0;
         }
         else
         {
             // Button width is 3.8/8 of the screen height and its height is 1/8 of the screen
             // height, a ratio of 3.8:1.
-            float pw=3.8f * base.camera.pixelHeight / 8f;
-            float x = (base.camera.pixelWidth - pw) / 2;
-			float y=base.camera.pixelHeight/8f;
+            float pw=3.8f * camera.pixelHeight / 8f;
+            float x = (camera.pixelWidth - pw) / 2;
+			float y=camera.pixelHeight/8f;
 			// On narrow screens the width is capped at 7/9 of the screen width, and the height is
 			// scaled by the same factor to keep the ratio. For example, at 480x1280 pw is 608,
 			// which is capped to ≈373, and y becomes 160*373/608 ≈ 98.
-			if(pw>7f*base.camera.pixelWidth/9)
+			if(pw>7f*camera.pixelWidth/9)
 			{
 			y/=pw;
-			y*=7f*base.camera.pixelWidth/9;
-			pw=7f*base.camera.pixelWidth/9;
-			x=(base.camera.pixelWidth-pw)/2;
+			y*=7f*camera.pixelWidth/9;
+			pw=7f*camera.pixelWidth/9;
+			x=(camera.pixelWidth-pw)/2;
 			}
-            if (GUI.Button(new Rect(x, base.camera.pixelHeight / 3 - base.camera.pixelHeight /27f, pw, y), Locale.ONEPL, MainGui.GUI_BUTTON))
+            if (GUI.Button(new Rect(x, camera.pixelHeight / 3 - camera.pixelHeight /27f, pw, y), Locale.ONEPL, MainGui.GUI_BUTTON))
             {
                 MainGui.CountPlayers = 1;
                 Application.LoadLevel("Menu");
             }
-            if (GUI.Button(new Rect(x, base.camera.pixelHeight / 3 + base.camera.pixelHeight / 9, pw, y), Locale.TOWPL, MainGui.GUI_BUTTON))
+            if (GUI.Button(new Rect(x, camera.pixelHeight / 3 + camera.pixelHeight / 9, pw, y), Locale.TOWPL, MainGui.GUI_BUTTON))
             {
                 MainGui.CountPlayers = 2;
                 Application.LoadLevel("Menu");

@@ -398,7 +398,7 @@ public class MenuGUI : MonoBehaviour
 
 
 
-		GUI.skin=(GUISkin)H;
+		GUI.skin=H;
 
 		float button_x=camera.pixelHeight/4+camera.pixelHeight/10;
 		float button_h = BG_height;

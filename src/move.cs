@@ -30,7 +30,7 @@ public class move : MonoBehaviour
     {
         // Columns map to letters from 'a', and ranks count from the bottom row. Example: a move
         // from (2,5) to (3,4) records "c3d4".
-        prevmove = (char)(posx + 97) + (8 - posy).ToString() + (char)(tox + 97) + (8 - toy).ToString();
+        prevmove = (char)(posx + 'a') + (8 - posy).ToString() + (char)(tox + 'a') + (8 - toy).ToString();
         // Counts consecutive moves without a capture. MakeFight resets it.
         Silent++;
         GameGUI.Position.Set(posx, posy, 0);
@@ -51,8 +51,7 @@ public class move : MonoBehaviour
                     temp = (GameObject)Instantiate(GameGUI.Item_B);
                 temp.transform.localScale = new Vector3(GameGUI.size * 0.8f, GameGUI.size * 0.8f, 1f);
                 temp.transform.position = new Vector3(GameGUI.size * posx, -GameGUI.size * posy, 0);
-                move item = null;
-                item = (move)temp.GetComponent("move");
+                move item = temp.GetComponent<move>();
                 item.posx = posx;
                 item.posy = posy;
                 GameGUI.PointObj.Set(posx, posy, temp);
@@ -68,10 +67,10 @@ public class move : MonoBehaviour
     public void MakeFight(int tox, int toy, int prx, int pry)
     {
         if (prevmove == string.Empty)
-            prevmove = ((char)(posx + 97)).ToString() + (8 - posy).ToString();
+            prevmove = ((char)(posx + 'a')).ToString() + (8 - posy).ToString();
         else
             prevmove = prevmove.Remove(prevmove.Length - 3);
-        prevmove += ":" + (char)(prx + 97) + (8 - pry).ToString() + ":" + (char)(tox + 97) + (8 - toy).ToString();
+        prevmove += ":" + (char)(prx + 'a') + (8 - pry).ToString() + ":" + (char)(tox + 'a') + (8 - toy).ToString();
         Silent = 0;
         GameGUI.Position.Set(posx, posy, 0);
         GameGUI.PointObj.Set(posx, posy, null);
@@ -103,8 +102,7 @@ public class move : MonoBehaviour
                 temp = (GameObject)Instantiate(GameGUI.Item_B);
             temp.transform.localScale = new Vector3(GameGUI.size * 0.8f, GameGUI.size * 0.8f, 1f);
             temp.transform.position = new Vector3(GameGUI.size * posx, -GameGUI.size * posy, 0);
-            move item = null;
-            item = (move)temp.GetComponent("move");
+            move item = temp.GetComponent<move>();
             item.posx = posx;
             item.posy = posy;
             GameGUI.PointObj.Set(posx, posy, temp);

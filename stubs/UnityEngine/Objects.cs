@@ -66,13 +66,6 @@ namespace UnityEngine
                     return t;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (c.GetType().Name == type && !c.destroyed)
-                    return c;
-            return null;
-        }
     }
 
     public class Component : Object
