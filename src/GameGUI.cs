@@ -27,7 +27,7 @@ public class GameGUI : MonoBehaviour
 	private static float SX, SY, FX, FY, dx, dy;
 	private static bool Fight;
 	private static GameObject obj;
-	int FFF_name;
+	int SendNameDelay;
 
 	public static int Stack_Count;
 	private static string showmove;
@@ -60,11 +60,11 @@ public class GameGUI : MonoBehaviour
 	public static bool started = false;
 	public static string IP_string = string.Empty;
 	public static string Net_msg =string.Empty;
-	private static string param1 = "0";
-	private static string param2 = "0";
-	private static string param3 = "1";
-	private static string param4 = "0";
-	private static string param5 = "0";
+	private static string DeskSkin = "0";
+	private static string WhiteShape = "0";
+	private static string WhiteColor = "1";
+	private static string BlackShape = "0";
+	private static string BlackColor = "0";
 	public static int State_Anim = 0;
 	//для анимации
 	static int Current = -1;
@@ -312,24 +312,24 @@ public class GameGUI : MonoBehaviour
 		//Если конец игры - делать ничего нельзя
 		if (EndGame != 0)
 			return;
-		int BC = 0, BCF = 0;
+		int WhiteCount = 0, BlackCount = 0;
 		for (int i = 0; i < 8; i++)
 			for (int j = 0; j < 8; j++)
 				if ((i + j) % 2 == 1)
 				{
 					if (Position.Get(i, j) < 0)
-						BCF++;
+						BlackCount++;
 					if (Position.Get(i, j) > 0)
-						BC++;
+						WhiteCount++;
 				}
 		//Ничья
-		if (BCF == 0 && BC == 0)
+		if (BlackCount == 0 && WhiteCount == 0)
 		{
 			EndGame = -5;
 		}	
-		if (BCF == 0)
+		if (BlackCount == 0)
 			EndGame = +1;
-		if (BC == 0)
+		if (WhiteCount == 0)
 			EndGame = -1;
 		//Нет ходов - конец игры
 		if (EndGame != 0)
@@ -426,20 +426,20 @@ public class GameGUI : MonoBehaviour
 			File.WriteAllLines(FileConfig, Arr);
 		}
 		string[] Lines = File.ReadAllLines(FileConfig);
-		param1 = Lines[0];
-		param2 = Lines[1];
-		param3 = Lines[2];
-		param4 = Lines[3];
-		param5 = Lines[4];
+		DeskSkin = Lines[0];
+		WhiteShape = Lines[1];
+		WhiteColor = Lines[2];
+		BlackShape = Lines[3];
+		BlackColor = Lines[4];
 	}
 	void Save_Config()
 	{
 		StreamWriter SW = new StreamWriter(FileConfig);
-		SW.WriteLine(param1);
-		SW.WriteLine(param2);
-		SW.WriteLine(param3);
-		SW.WriteLine(param4);
-		SW.WriteLine(param5);
+		SW.WriteLine(DeskSkin);
+		SW.WriteLine(WhiteShape);
+		SW.WriteLine(WhiteColor);
+		SW.WriteLine(BlackShape);
+		SW.WriteLine(BlackColor);
 		SW.Close();
 	}
 	void Start()
@@ -464,7 +464,7 @@ public class GameGUI : MonoBehaviour
 		Cursor = 0;
 		move.Silent = 0;
 		Position = MenuGUI.StartPosition;
-		INIT(param1, param2, param3, param4, param5);
+		INIT(DeskSkin, WhiteShape, WhiteColor, BlackShape, BlackColor);
 		if (MenuGUI.StartPosition.pl_color == -1)
 			Position.color = -1;
 			
@@ -473,7 +473,7 @@ public class GameGUI : MonoBehaviour
 		if ((BLACK_SERVER_PARAM == true) && (MainGui.CountPlayers == 3))
 		{
 			Position.color = 0;
-			FFF_name = 150;
+			SendNameDelay = 150;
 		}
 		if ((BLACK_SERVER_PARAM == false) && (MainGui.CountPlayers == 3))
 		{
@@ -513,10 +513,10 @@ public class GameGUI : MonoBehaviour
 						EndGame = -1;
 		}
 		// The name is sent 150 frames after start so the connection has time to come up.
-		if (FFF_name > 0)
+		if (SendNameDelay > 0)
 		{
-			FFF_name--;
-			if (FFF_name == 0)
+			SendNameDelay--;
+			if (SendNameDelay == 0)
 				camera.networkView.RPC ("RPCSet_Name", RPCMode.Others, Position.name2);
 		}
 		if (size == 0.6f)
@@ -855,7 +855,7 @@ public class GameGUI : MonoBehaviour
 		Position.pl_color = SaveGamePosition [Cursor-1].pl_color;
 		Cursor = 0;
 		move.Silent = 0;
-		INIT(param1, param2, param3, param4, param5);
+		INIT(DeskSkin, WhiteShape, WhiteColor, BlackShape, BlackColor);
 	}
 	void OnGUI()
 	{
@@ -897,10 +897,10 @@ public class GameGUI : MonoBehaviour
 			//Доска 0
 			GUI.Label(new Rect(camera.pixelWidth / 9.45f, Q + 1 * dx, camera.pixelWidth / 3, dx / 3), Locale.SKINB, MainGui.GUI_LABEL_L);
 			if (GUI.Button(new Rect(0.6f * camera.pixelWidth - w - dx / 6 - dx / 9, Q + 1 * dx, dx / 3, dx / 3), "", MainGui.GUI_BUTTON_L))
-				param1 = ((Convert.ToInt32(param1) + 2) % 3).ToString();
+				DeskSkin = ((Convert.ToInt32(DeskSkin) + 2) % 3).ToString();
 			if (GUI.Button(new Rect(0.6f * camera.pixelWidth + 1 * dx + w - dx / 9, Q + 1 * dx, dx / 3, dx / 3), "", MainGui.GUI_BUTTON_R))
-				param1 = ((Convert.ToInt32(param1) + 1) % 3).ToString();
-			GUI.DrawTexture(new Rect(0.6f * camera.pixelWidth, Q + dx * 0.7f, dx, dx), Resources.Load<Texture2D>("bg_doska_" + param1 + "_clone"));
+				DeskSkin = ((Convert.ToInt32(DeskSkin) + 1) % 3).ToString();
+			GUI.DrawTexture(new Rect(0.6f * camera.pixelWidth, Q + dx * 0.7f, dx, dx), Resources.Load<Texture2D>("bg_doska_" + DeskSkin + "_clone"));
 			//Шашка 0
 			GUI.Label(new Rect(camera.pixelWidth / 9.45f, Q + 2.2f * dx, camera.pixelWidth / 3, dx / 3), Locale.SKIN1, MainGui.GUI_LABEL_L);
 			if (GUI.Button(new Rect(0.6f * camera.pixelWidth - w - dx / 6 - dx / 9, Q + 2.2f * dx, dx / 3, dx / 3), "", MainGui.GUI_BUTTON_L))
@@ -908,61 +908,61 @@ public class GameGUI : MonoBehaviour
 				// The piece skin steps through variants 0 to 2, and on wrap-around the color index
 				// (0 to 3) advances while skipping the color used by the other side, so both sides
 				// never share a color.
-				if (param2 != "0")
-					param2 = (Convert.ToInt32(param2) - 1).ToString();
+				if (WhiteShape != "0")
+					WhiteShape = (Convert.ToInt32(WhiteShape) - 1).ToString();
 				else
 				{
-					param2 = "2";
-					param3 = ((Convert.ToInt32(param3) + 3) % 4).ToString();
-					if (param3 == param5)
-						param3 = ((Convert.ToInt32(param3) + 3) % 4).ToString();
+					WhiteShape = "2";
+					WhiteColor = ((Convert.ToInt32(WhiteColor) + 3) % 4).ToString();
+					if (WhiteColor == BlackColor)
+						WhiteColor = ((Convert.ToInt32(WhiteColor) + 3) % 4).ToString();
 				}
 			}
 			if (GUI.Button(new Rect(0.6f * camera.pixelWidth + 1 * dx + w - dx / 9, Q + 2.2f * dx, dx / 3, dx / 3), "", MainGui.GUI_BUTTON_R))
 			{
-				if (param2 != "2")
-					param2 = (Convert.ToInt32(param2) + 1).ToString();
+				if (WhiteShape != "2")
+					WhiteShape = (Convert.ToInt32(WhiteShape) + 1).ToString();
 				else
 				{
-					param2 = "0";
-					param3 = ((Convert.ToInt32(param3) + 1) % 4).ToString();
-					if (param3 == param5)
-						param3 = ((Convert.ToInt32(param3) + 1) % 4).ToString();
+					WhiteShape = "0";
+					WhiteColor = ((Convert.ToInt32(WhiteColor) + 1) % 4).ToString();
+					if (WhiteColor == BlackColor)
+						WhiteColor = ((Convert.ToInt32(WhiteColor) + 1) % 4).ToString();
 				}
 			}
 			
-			GUI.DrawTexture(new Rect(0.6f * camera.pixelWidth, Q + 1.9f * dx, dx, dx), Resources.Load<Texture2D>("bg_chicker_" + param3 + "_" + param2));
+			GUI.DrawTexture(new Rect(0.6f * camera.pixelWidth, Q + 1.9f * dx, dx, dx), Resources.Load<Texture2D>("bg_chicker_" + WhiteColor + "_" + WhiteShape));
 			//Шашка 2
 			GUI.Label(new Rect(camera.pixelWidth / 9.45f, Q + 3.4f * dx, camera.pixelWidth / 3, dx / 3), Locale.SKIN2, MainGui.GUI_LABEL_L);
 			if (GUI.Button(new Rect(0.6f * camera.pixelWidth - w - dx / 6 - dx / 9, Q + 3.4f * dx, dx / 3, dx / 3), "", MainGui.GUI_BUTTON_L))
 			{
-				if (param4 != "0")
-					param4 = (Convert.ToInt32(param4) - 1).ToString();
+				if (BlackShape != "0")
+					BlackShape = (Convert.ToInt32(BlackShape) - 1).ToString();
 				else
 				{
-					param4 = "2";
-					param5 = ((Convert.ToInt32(param5) + 3) % 4).ToString();	
-					if (param5 == param3)
-						param5 = ((Convert.ToInt32(param5) + 3) % 4).ToString();	
+					BlackShape = "2";
+					BlackColor = ((Convert.ToInt32(BlackColor) + 3) % 4).ToString();	
+					if (BlackColor == WhiteColor)
+						BlackColor = ((Convert.ToInt32(BlackColor) + 3) % 4).ToString();	
 				}	
 			}
 			if (GUI.Button(new Rect(0.6f * camera.pixelWidth + 1 * dx + w - dx / 9, Q + 3.4f * dx, dx / 3, dx / 3), "", MainGui.GUI_BUTTON_R))
 			{
-				if (param4 != "2")
-					param4 = (Convert.ToInt32(param4) + 1).ToString();
+				if (BlackShape != "2")
+					BlackShape = (Convert.ToInt32(BlackShape) + 1).ToString();
 				else
 				{
-					param4 = "0";
-					param5 = ((Convert.ToInt32(param5) + 1) % 4).ToString();	
-					if (param5 == param3)
-						param5 = ((Convert.ToInt32(param5) + 1) % 4).ToString();	
+					BlackShape = "0";
+					BlackColor = ((Convert.ToInt32(BlackColor) + 1) % 4).ToString();	
+					if (BlackColor == WhiteColor)
+						BlackColor = ((Convert.ToInt32(BlackColor) + 1) % 4).ToString();	
 				}
 			}
-			GUI.DrawTexture(new Rect(0.6f * camera.pixelWidth, Q + 3.1f * dx, dx, dx), Resources.Load<Texture2D>("bg_chicker_" + param5 + "_" + param4));
+			GUI.DrawTexture(new Rect(0.6f * camera.pixelWidth, Q + 3.1f * dx, dx, dx), Resources.Load<Texture2D>("bg_chicker_" + BlackColor + "_" + BlackShape));
 			if (GUI.Button(new Rect(8 * Camera.main.pixelWidth / 9 - 2 * dx / 3, Math.Max((Q + 4.5f * dx), camera.pixelHeight - (camera.pixelWidth / 6 + camera.pixelWidth / 12)), 2 * dx / 3, 2 * dx / 3), "", MainGui.GUI_BUTTON_O))
 			{
 				Save_Config();
-				INIT(param1, param2, param3, param4, param5);
+				INIT(DeskSkin, WhiteShape, WhiteColor, BlackShape, BlackColor);
 				// INIT has just saved the unchanged position again, so the cursor steps back to
 				// avoid a duplicate undo entry.
 				Cursor--;
@@ -1073,7 +1073,7 @@ public class GameGUI : MonoBehaviour
 					Position.name = SaveGamePosition [Cursor].name;
 					Position.color = SaveGamePosition [Cursor].color;
 					Position.pl_color = SaveGamePosition [Cursor].pl_color;
-					INIT(param1, param2, param3, param4, param5);
+					INIT(DeskSkin, WhiteShape, WhiteColor, BlackShape, BlackColor);
 				}//END BACK
 				if (GUI.Button(new Rect(Camera.main.pixelWidth / 15 + 2 * Camera.main.pixelWidth / 5.4f, Camera.main.pixelHeight - y, x, x), "", MainGui.GUI_BUTTON_Reset)
 				    && DELAY_BUTTON_PUSH == 0)

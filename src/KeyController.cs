@@ -8,14 +8,14 @@ public class KeyController : MonoBehaviour {
         
 	}
 
-    private static string BTemp=string.Empty;
+    private static string _acceptedText=string.Empty;
     /// <summary>
     /// Opens a new on-screen keyboard with text A and placeholder B, closing any one already open.
     /// A becomes the accepted text.
     /// </summary>
     public static void SetChar(string A, string B)
     {
-        BTemp = A;
+        _acceptedText = A;
         if (_keyboard !=null )
         _keyboard.active = false;
         _keyboard = TouchScreenKeyboard.Open(A, TouchScreenKeyboardType.Default, false, false, false, false, B);
@@ -28,12 +28,12 @@ public class KeyController : MonoBehaviour {
             return;
         string T=_keyboard.text;
         // Rejects an edit that makes the name longer than 8 characters by putting back the last
-        // accepted text, so BTemp never holds more than 8.
+        // accepted text, so _acceptedText never holds more than 8.
         if (T.Length > 8)
-            _keyboard.text = BTemp;
+            _keyboard.text = _acceptedText;
         else
         {
-            BTemp = T;
+            _acceptedText = T;
         }
     }
     public static bool Opened()
@@ -51,6 +51,6 @@ public class KeyController : MonoBehaviour {
     /// </summary>
     public static string GetChar()
     {
-        return BTemp;
+        return _acceptedText;
     }
 }

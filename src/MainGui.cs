@@ -239,23 +239,23 @@ public class MainGui : MonoBehaviour {
             // height, a ratio of 3.8:1.
             float pw=3.8f * camera.pixelHeight / 8f;
             float x = (camera.pixelWidth - pw) / 2;
-			float y=camera.pixelHeight/8f;
+			float ph=camera.pixelHeight/8f;
 			// On narrow screens the width is capped at 7/9 of the screen width, and the height is
 			// scaled by the same factor to keep the ratio. For example, at 480x1280 pw is 608,
-			// which is capped to ≈373, and y becomes 160*373/608 ≈ 98.
+			// which is capped to ≈373, and ph becomes 160*373/608 ≈ 98.
 			if(pw>7f*camera.pixelWidth/9)
 			{
-			y/=pw;
-			y*=7f*camera.pixelWidth/9;
+			ph/=pw;
+			ph*=7f*camera.pixelWidth/9;
 			pw=7f*camera.pixelWidth/9;
 			x=(camera.pixelWidth-pw)/2;
 			}
-            if (GUI.Button(new Rect(x, camera.pixelHeight / 3 - camera.pixelHeight /27f, pw, y), Locale.ONEPL, MainGui.GUI_BUTTON))
+            if (GUI.Button(new Rect(x, camera.pixelHeight / 3 - camera.pixelHeight /27f, pw, ph), Locale.ONEPL, MainGui.GUI_BUTTON))
             {
                 MainGui.CountPlayers = 1;
                 Application.LoadLevel("Menu");
             }
-            if (GUI.Button(new Rect(x, camera.pixelHeight / 3 + camera.pixelHeight / 9, pw, y), Locale.TOWPL, MainGui.GUI_BUTTON))
+            if (GUI.Button(new Rect(x, camera.pixelHeight / 3 + camera.pixelHeight / 9, pw, ph), Locale.TOWPL, MainGui.GUI_BUTTON))
             {
                 MainGui.CountPlayers = 2;
                 Application.LoadLevel("Menu");

@@ -29,7 +29,7 @@ public class MenuGUI : MonoBehaviour
 	private int LScroll;
 	private int ToWrite;
 	private int Select = -1;
-	private float LSCroll;
+	private float LScrollValue;
 
 
 
@@ -400,7 +400,7 @@ public class MenuGUI : MonoBehaviour
 
 		GUI.skin=H;
 
-		float button_x=camera.pixelHeight/4+camera.pixelHeight/10;
+		float button_y=camera.pixelHeight/4+camera.pixelHeight/10;
 		float button_h = BG_height;
 
 		
@@ -412,14 +412,14 @@ public class MenuGUI : MonoBehaviour
 			if (MainGui.CountPlayers==1)
 			GUI.Label(new Rect (0,camera.pixelHeight/10,camera.pixelWidth, BG_height), Locale.ONEPL, MainGui.GUI_LABEL);
 
-		if (GUI.Button(new Rect(BG_x, 1.05f*button_x, BG_width, BG_height), Locale.NewGame, MainGui.GUI_BUTTON)) 
+		if (GUI.Button(new Rect(BG_x, 1.05f*button_y, BG_width, BG_height), Locale.NewGame, MainGui.GUI_BUTTON)) 
 			{
 				IsRead = false;
 					State = 1;
 
 			}
 			
-			if (GUI.Button(new Rect(BG_x, 1.05f*button_x+BG_height*1.5f, BG_width, BG_height), Locale.LOADG, MainGui.GUI_BUTTON)) 
+			if (GUI.Button(new Rect(BG_x, 1.05f*button_y+BG_height*1.5f, BG_width, BG_height), Locale.LOADG, MainGui.GUI_BUTTON)) 
 			{
 				IsRead = false;
 				State = 2;
@@ -439,9 +439,9 @@ public class MenuGUI : MonoBehaviour
 		
 			GUI.Label (new Rect (0,camera.pixelHeight/10,camera.pixelWidth,button_h), Locale.Settings, MainGui.GUI_LABEL);
 
-			GUI.Label (new Rect(camera.pixelWidth/9.45f,(float)(button_x+0.1*button_h),camera.pixelWidth/3,BG_height/3), Locale.PL1N, MainGui.GUI_LABEL_L);
+			GUI.Label (new Rect(camera.pixelWidth/9.45f,(float)(button_y+0.1*button_h),camera.pixelWidth/3,BG_height/3), Locale.PL1N, MainGui.GUI_LABEL_L);
 
-			if (GUI.Button(new Rect(5*camera.pixelWidth/12, (float)(button_x + 0.1*button_h), camera.pixelWidth/2.11f, BG_height/3), name1, MainGui.GUI_INPUT))
+			if (GUI.Button(new Rect(5*camera.pixelWidth/12, (float)(button_y + 0.1*button_h), camera.pixelWidth/2.11f, BG_height/3), name1, MainGui.GUI_INPUT))
 			{
 				ToWrite = 1;
 				KeyController.OpenKey();
@@ -450,9 +450,9 @@ public class MenuGUI : MonoBehaviour
 
 			if (MainGui.CountPlayers == 2)
 			{
-				GUI.Label (new Rect(camera.pixelWidth/9.45f,(float)(button_x+0.7*button_h),camera.pixelWidth/3,BG_height/3), Locale.PL2N, MainGui.GUI_LABEL_L);
+				GUI.Label (new Rect(camera.pixelWidth/9.45f,(float)(button_y+0.7*button_h),camera.pixelWidth/3,BG_height/3), Locale.PL2N, MainGui.GUI_LABEL_L);
 
-				if (GUI.Button(new Rect(5*camera.pixelWidth/12, (float)(button_x + 0.7*button_h), camera.pixelWidth/2.11f, BG_height/3), name2, MainGui.GUI_INPUT))
+				if (GUI.Button(new Rect(5*camera.pixelWidth/12, (float)(button_y + 0.7*button_h), camera.pixelWidth/2.11f, BG_height/3), name2, MainGui.GUI_INPUT))
 
 				{
 					ToWrite = 2;
@@ -460,37 +460,37 @@ public class MenuGUI : MonoBehaviour
 					KeyController.SetChar(name2, Locale.pl2);
 				}
 			}
-			GUI.Label (new Rect(camera.pixelWidth/9.45f,(float)(button_x+1.3*button_h),camera.pixelWidth/3,BG_height/3), Locale.PLC, MainGui.GUI_LABEL_L);
+			GUI.Label (new Rect(camera.pixelWidth/9.45f,(float)(button_y+1.3*button_h),camera.pixelWidth/3,BG_height/3), Locale.PLC, MainGui.GUI_LABEL_L);
 
-			if (GUI.Button(new Rect(5*camera.pixelWidth/12-button_h/9, (float)(button_x + 1.3*button_h), BG_height/3, BG_height/3), string.Empty, MainGui.GUI_BUTTON_L))
+			if (GUI.Button(new Rect(5*camera.pixelWidth/12-button_h/9, (float)(button_y + 1.3*button_h), BG_height/3, BG_height/3), string.Empty, MainGui.GUI_BUTTON_L))
 			{
 				color = !color;
 			}
 
-			if (GUI.Button(new Rect(8*camera.pixelWidth/9 + camera.pixelWidth/2.11f-camera.pixelWidth/2-button_h/9, (float)(button_x + 1.3*button_h), BG_height/3, BG_height/3), string.Empty, MainGui.GUI_BUTTON_R))
+			if (GUI.Button(new Rect(8*camera.pixelWidth/9 + camera.pixelWidth/2.11f-camera.pixelWidth/2-button_h/9, (float)(button_y + 1.3*button_h), BG_height/3, BG_height/3), string.Empty, MainGui.GUI_BUTTON_R))
 			{
 				color = !color;
 			}
 
 			if (!color)
-				GUI.DrawTexture(new Rect(0.63f*camera.pixelWidth, (float)(button_x + 1.3*button_h), BG_height/3, BG_height/3), (Texture2D)Resources.Load("bg_chicker_black"));
+				GUI.DrawTexture(new Rect(0.63f*camera.pixelWidth, (float)(button_y + 1.3*button_h), BG_height/3, BG_height/3), (Texture2D)Resources.Load("bg_chicker_black"));
 			else 
-				GUI.DrawTexture(new Rect(0.63f*camera.pixelWidth, (float)(button_x + 1.3*button_h), BG_height/3, BG_height/3), (Texture2D)Resources.Load("bg_chicker_white"));
+				GUI.DrawTexture(new Rect(0.63f*camera.pixelWidth, (float)(button_y + 1.3*button_h), BG_height/3, BG_height/3), (Texture2D)Resources.Load("bg_chicker_white"));
 
 			if (MainGui.CountPlayers==1)
 			{
-				GUI.Label (new Rect(camera.pixelWidth/9.45f,(float)(button_x+1.9*button_h),camera.pixelWidth/3,BG_height/3), Locale.DFC, MainGui.GUI_LABEL_L);
-				if (GUI.Button(new Rect(5*camera.pixelWidth/12-button_h/9, (float)(button_x + 1.9*button_h), BG_height/3, BG_height/3), string.Empty, MainGui.GUI_BUTTON_L))
+				GUI.Label (new Rect(camera.pixelWidth/9.45f,(float)(button_y+1.9*button_h),camera.pixelWidth/3,BG_height/3), Locale.DFC, MainGui.GUI_LABEL_L);
+				if (GUI.Button(new Rect(5*camera.pixelWidth/12-button_h/9, (float)(button_y + 1.9*button_h), BG_height/3, BG_height/3), string.Empty, MainGui.GUI_BUTTON_L))
 				{
 					// Adding 4 mod 5 steps down with wrap-around: 0 goes to 4.
 					diff = (diff+4)%5;
 					
 				}
-				if (GUI.Button(new Rect(8*camera.pixelWidth/9 + camera.pixelWidth/2.11f-camera.pixelWidth/2-button_h/9, (float)(button_x + 1.9*button_h), BG_height/3, BG_height/3), string.Empty, MainGui.GUI_BUTTON_R))
+				if (GUI.Button(new Rect(8*camera.pixelWidth/9 + camera.pixelWidth/2.11f-camera.pixelWidth/2-button_h/9, (float)(button_y + 1.9*button_h), BG_height/3, BG_height/3), string.Empty, MainGui.GUI_BUTTON_R))
 				{
 					diff = (diff+1)%5;
 				}
-				GUI.Label(new Rect(5*camera.pixelWidth/12, (float)(button_x + 1.9*button_h), 0.48f*camera.pixelWidth, BG_height/3), Locale.DiffName[diff], MainGui.GUI_LABEL_small);
+				GUI.Label(new Rect(5*camera.pixelWidth/12, (float)(button_y + 1.9*button_h), 0.48f*camera.pixelWidth, BG_height/3), Locale.DiffName[diff], MainGui.GUI_LABEL_small);
 			}
 
 		
@@ -527,8 +527,8 @@ public class MenuGUI : MonoBehaviour
 			
 			// The thumb's size of 1 comes off the end of the range, so the range is one longer than
 			// the rows that don't fit, and at least 1 when every save fits on one page.
-			LSCroll = GUI.VerticalScrollbar(new Rect(0.94f*camera.pixelWidth, camera.pixelHeight/5 + camera.pixelHeight/10 - load_button_offset/2, 50f, CountPage*(load_button_height+load_button_offset)), LSCroll, 1f, 0, System.Math.Max(CountNotation-CountPage+1,1), "VerticalScrollbar");
-			LScroll =(int)LSCroll;
+			LScrollValue = GUI.VerticalScrollbar(new Rect(0.94f*camera.pixelWidth, camera.pixelHeight/5 + camera.pixelHeight/10 - load_button_offset/2, 50f, CountPage*(load_button_height+load_button_offset)), LScrollValue, 1f, 0, System.Math.Max(CountNotation-CountPage+1,1), "VerticalScrollbar");
+			LScroll =(int)LScrollValue;
 
 			for (int elem = LScroll; elem < CountNotation && elem < LScroll + CountPage; elem++) 
 			{

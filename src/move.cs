@@ -171,7 +171,7 @@ public class move : MonoBehaviour
                 return;
             }
             //проверка шага-побития
-            int tem = GameGUI.Position.Get(x, y);
+            int captured_value = GameGUI.Position.Get(x, y);
             // Trial position for a king capture: the king leaves its square and the captured piece
             // takes the mover's sign so it is not counted again. Every value is put back before
             // the real capture below.
@@ -179,12 +179,12 @@ public class move : MonoBehaviour
             GameGUI.Position.Set(x, y, 0);
             GameGUI.Position.Set(x, y, state);
             GameGUI.Position.Set(tempx, tempy, state);
-            bool ff = GameGUI.CanFight(tempx, tempy);
+            bool fights_on = GameGUI.CanFight(tempx, tempy);
             GameGUI.Position.Set(tempx, tempy, 0);
             // Starting just past the captured piece, each empty landing square is tried. If the
             // chosen square ends the capture but one further along would continue it, the move is
             // abandoned, because the landing must keep the chain going.
-            for (int i = (System.Math.Abs(x - posx) + 1); i <= 8 && !ff; i++)
+            for (int i = (System.Math.Abs(x - posx) + 1); i <= 8 && !fights_on; i++)
             {
                 if (posx + i * dirx < 0 || posx + i * dirx >= 8 || posy + i * diry < 0 || posy + i * diry >= 8)
                     break;
@@ -196,7 +196,7 @@ public class move : MonoBehaviour
                     GameGUI.Position.Set(posx + i * dirx, posy + i * diry, 0);
                     GameGUI.Position.Set(posx, posy, state);
                     GameGUI.Position.Set(x, y, 0);
-                    GameGUI.Position.Set(x, y, tem);
+                    GameGUI.Position.Set(x, y, captured_value);
                     return;
                 }
                 else
@@ -204,7 +204,7 @@ public class move : MonoBehaviour
             }
             GameGUI.Position.Set(tempx, tempy, 0);
             GameGUI.Position.Set(x, y, 0);
-            GameGUI.Position.Set(x, y, tem);
+            GameGUI.Position.Set(x, y, captured_value);
             GameGUI.Position.Set(posx, posy, state);
             MakeFight(tempx, tempy, x, y);
             if (GameGUI.CanFight(posx, posy))
@@ -286,7 +286,7 @@ public class move : MonoBehaviour
                 return true;
             }
             //проверка шага-побития
-            int tem = GameGUI.Position.Get(x, y);
+            int captured_value = GameGUI.Position.Get(x, y);
             // Same trial as in MakeStep. The target is refused if it ends the capture while
             // another square beyond the same piece would continue it. Board values are restored on
             // every path.
@@ -294,9 +294,9 @@ public class move : MonoBehaviour
             GameGUI.Position.Set(x, y, 0);
             GameGUI.Position.Set(x, y, state);
             GameGUI.Position.Set(tempx, tempy, state);
-            bool ff = GameGUI.CanFight(tempx, tempy);
+            bool fights_on = GameGUI.CanFight(tempx, tempy);
             GameGUI.Position.Set(tempx, tempy, 0);
-            for (int i = (System.Math.Abs(x - posx) + 1); i <= 8 && !ff; i++)
+            for (int i = (System.Math.Abs(x - posx) + 1); i <= 8 && !fights_on; i++)
             {
                 if (posx + i * dirx < 0 || posx + i * dirx >= 8 || posy + i * diry < 0 || posy + i * diry >= 8)
                     break;
@@ -308,7 +308,7 @@ public class move : MonoBehaviour
                     GameGUI.Position.Set(posx + i * dirx, posy + i * diry, 0);
                     GameGUI.Position.Set(posx, posy, state);
                     GameGUI.Position.Set(x, y, 0);
-                    GameGUI.Position.Set(x, y, tem);
+                    GameGUI.Position.Set(x, y, captured_value);
                     return false;
                 }
                 else
@@ -316,7 +316,7 @@ public class move : MonoBehaviour
             }
             GameGUI.Position.Set(tempx, tempy, 0);
             GameGUI.Position.Set(x, y, 0);
-            GameGUI.Position.Set(x, y, tem);
+            GameGUI.Position.Set(x, y, captured_value);
             GameGUI.Position.Set(posx, posy, state);
             return true;
         }
